@@ -226,9 +226,9 @@ public class EquipScreenManager : MonoBehaviour
 
     private void OnBtnVideoClick()
     {
-        AdsManager.DisplayAds(AdsType.激励视频, "激励视频_武器试用", UserDataUtil.userLv, new HandelResult(), (displayEnum,_result) =>
+        AdsManager.DisplayAds(AdsType.Reward, "激励视频_武器试用", UserDataUtil.userLv, new HandelResult(), (displayEnum,_result) =>
         {
-            if (displayEnum == DisplayEnum.播放完成)
+            if (displayEnum == DisplayEnum.Success)
             {
                 // The reward is granted through AdsUtil.actionAds after playback completes; this
                 // assignment replaces any earlier handler.

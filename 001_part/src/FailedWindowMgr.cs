@@ -30,7 +30,7 @@ public class FailedWindowMgr : MonoBehaviour
         // Displays double the shot total as the coin count.
         mTxtCoinNum.text = (FightingManager.I.allShot * 2).ToString();
 
-        DataStatisticsManager.levelEvent(UserDataUtil.userLv.ToString(), FightingManager.I._startTime, (long)DateTimeUtil.GetTimeStamp(System.DateTime.Now),"FAILURE");
+        DataStatisticsManager.levelEvent(UserDataUtil.userLv.ToString(), FightingManager.I._startTime, (long)GlobalConst.ConvertDateTimeToInt(System.DateTime.Now),"FAILURE");
     }
 
     private void Update()
@@ -76,9 +76,9 @@ public class FailedWindowMgr : MonoBehaviour
     private void OnBtnReciveClick()
     {
         if (btnLock) return;
-        AdsManager.DisplayAds(AdsType.激励视频, "激励视频_立即复活", UserDataUtil.userLv, new HandelResult(), (displayEnum,_result) =>
+        AdsManager.DisplayAds(AdsType.Reward, "激励视频_立即复活", UserDataUtil.userLv, new HandelResult(), (displayEnum,_result) =>
         {
-            if (displayEnum == DisplayEnum.播放完成)
+            if (displayEnum == DisplayEnum.Success)
             {
                 AdsUtil.actionAds = (bSuccess) =>
                 {
@@ -94,9 +94,9 @@ public class FailedWindowMgr : MonoBehaviour
 
     private void OnBtnDoubleClick()
     {
-        AdsManager.DisplayAds(AdsType.激励视频, "激励视频_双倍金币", UserDataUtil.userLv, new HandelResult(), (displayEnum,_result) =>
+        AdsManager.DisplayAds(AdsType.Reward, "激励视频_双倍金币", UserDataUtil.userLv, new HandelResult(), (displayEnum,_result) =>
         {
-            if (displayEnum == DisplayEnum.播放完成)
+            if (displayEnum == DisplayEnum.Success)
             {
                 AdsUtil.actionAds = (bSuccess) =>
                 {

@@ -245,7 +245,7 @@ public class FightingManager : MonoBehaviour
     /// </summary>
     private void NextDlv(bool isFrist=true)
     {
-        _startTime = DateTimeUtil.GetTimeStamp(System.DateTime.Now);
+        _startTime = GlobalConst.ConvertDateTimeToInt(System.DateTime.Now);
         _jsonLit = MapUtil.GetMapJsons(UserDataUtil.userLv);
         // progress is reset before the maps are built, so dicMaps[progress] always resolves to
         // stage 0.
@@ -296,6 +296,7 @@ public class FightingManager : MonoBehaviour
                     UserDataUtil.RefreshTask(12, 1);
                     //刷新关卡
                     UserDataUtil.userLv++;
+                    UserDataUtil.RefreshTask(4, 1);
                 }
 
                 //刀光效
@@ -320,7 +321,7 @@ public class FightingManager : MonoBehaviour
 
 
         //关卡开始时间统计
-        DataStatisticsManager.EventComplete(DataStatisticsType.BATTLE, "", UserDataUtil.userLv.ToString());
+        DataStatisticsManager.EventComplete(DataStatisticsType.Level, "", UserDataUtil.userLv.ToString());
     }
 
     //出现不在同一分区则返回true
@@ -381,6 +382,7 @@ public class FightingManager : MonoBehaviour
             {
                 knifes[i].Shoot(false);
             }
+            UserDataUtil.RefreshTask(2, 1);
             // Each triple shot uses one charge; the count is clamped so it never shows below zero.
             UserDataUtil.threeCnt--;
             if(UserDataUtil.threeCnt<=0)

@@ -94,7 +94,7 @@ public class FruitItem : MonoBehaviour
             AnimatorMgr.I.ShowNumAnimator(transform);
 
             //crash后 显示碎片特效
-            EffectMgr.I.ShowEffect(mStrEffectName, transform);
+            EffectMgr.I.ShowEffect(mStrEffectName, transform, 1f);
 
             //切碎动画
             AnimatorMgr.I.ShowFruitAnimator(transform, iType, 0.8f);

@@ -71,11 +71,11 @@ public class GameManager : MonoBehaviour
 
         if (focus)//朝前
         {
-            DataStatisticsManager.EventComplete(DataStatisticsType.GOFRONT, "", UserDataUtil.userLv.ToString());
+            DataStatisticsManager.EventComplete(DataStatisticsType.Return, "", UserDataUtil.userLv.ToString());
         }
         else//朝后
         {
-            DataStatisticsManager.EventComplete(DataStatisticsType.GOBACK, "", UserDataUtil.userLv.ToString());
+            DataStatisticsManager.EventComplete(DataStatisticsType.Back, "", UserDataUtil.userLv.ToString());
         }
     }
 }

@@ -12,6 +12,7 @@ public class HandelResult : AdvertisingCallBack
         
         base.ShowComplete(advertisingInfo);
         Debug.Log("testlog showcomplete");        
+        UserDataUtil.RefreshTask(3, 1);
         // Throws if nothing has subscribed to actionAds, since the delegate is null then.
         AdsUtil.actionAds(true);
     }

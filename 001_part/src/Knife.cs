@@ -47,14 +47,13 @@ public class Knife : MonoBehaviour
 
 
     /// <summary>
-    /// Pauses the flight tweens rather than killing them. Calling this before any Shoot throws,
-    /// since t and t1 are still null.
+    /// Pauses the flight tweens rather than killing them.
     /// </summary>
     public void ResetPositin(float posx = 0)
     {
         bCanShoot = true;
-        t.Pause();
-        t1.Pause();
+        t?.Pause();
+        t1?.Pause();
         transform.localPosition  = new Vector3(posx , 0 , 0);
         transform.localRotation = Quaternion.identity;
         animator.SetBool("bMove", true);

@@ -1,5 +1,5 @@
 using DG.Tweening;
-using ninestars;
+using velrerix;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

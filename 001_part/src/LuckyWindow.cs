@@ -40,9 +40,9 @@ public class LuckyWindow : MonoBehaviour
 
     private void OnBtnAgainClick()
     {
-        AdsManager.DisplayAds(AdsType.VIDEO, "激励视频_多次抽奖", UserDataUtil.userLv, new HandelResult(), (displayEnum, _result) =>
+        AdsManager.DisplayAds(AdsType.Reward, "激励视频_多次抽奖", UserDataUtil.userLv, new HandelResult(), (displayEnum, _result) =>
         {
-            if (displayEnum.Equals(DisplayEnum.ON_REWARD))
+            if (displayEnum.Equals(DisplayEnum.Success))
             {
                 // The spin logic is stored in AdsUtil.actionAds and runs later with the ad result;
                 // nothing spins when bSuccess is false.
@@ -87,6 +87,7 @@ public class LuckyWindow : MonoBehaviour
     /// </summary>
     private void Reward()
     {
+        UserDataUtil.RefreshTask(1, 1);
         string icon = LuckyUtil.luckyItems[_lucky].icon;
         int num = LuckyUtil.luckyItems[_lucky].num;
         if (icon.StartsWith("coin"))

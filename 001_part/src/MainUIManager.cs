@@ -93,7 +93,7 @@ public class MainUIManager : MonoBehaviour
         //玩家进入游戏统计
         if(bFirstClick)
         {
-            DataStatisticsManager.EventComplete(DataStatisticsType.PLAY, "", UserDataUtil.userLv.ToString());
+            DataStatisticsManager.EventComplete(DataStatisticsType.StartGame, "", UserDataUtil.userLv.ToString());
             bFirstClick = false;
         }
         UIManager.I.ShowView(UIUtil.Fighting);

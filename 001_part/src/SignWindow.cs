@@ -43,7 +43,7 @@ public class SignWindow : MonoBehaviour
 		}
 		// Compares dates only, so a claim is allowed once the local date has moved past the last
 		// claim's date, whatever the hour.
-		if (System.DateTime.Now.Date > DateTimeUtil.GetDateTime(UserDataUtil.lastSignTime).Date)
+		if (System.DateTime.Now.Date > GlobalConst.ConvertLongToDateTime(UserDataUtil.lastSignTime).Date)
 		{
 			_canRwd = true;
 		}
@@ -69,7 +69,7 @@ public class SignWindow : MonoBehaviour
 			// Count and time are saved before the reward is shown so closing the reward window
 			// cannot let the same day be claimed twice.
 			UserDataUtil.signCnt++;
-			UserDataUtil.lastSignTime = DateTimeUtil.GetTimeStamp(System.DateTime.Now);
+			UserDataUtil.lastSignTime = GlobalConst.ConvertDateTimeToInt(System.DateTime.Now);
 			GetReward(data);
 			Refresh();
 		}

@@ -13,10 +13,10 @@ public class ThreeKnifeGetWindow : MonoBehaviour
     {
         mBtnGet.onClick.AddListener(() =>
         {
-            AdsManager.DisplayAds(AdsType.REWARD_VIDEO, "激励视频_三叉戟", UserDataUtil.userLv, new HandelResult(),
+            AdsManager.DisplayAds(AdsType.Reward, "激励视频_三叉戟", UserDataUtil.userLv, new HandelResult(),
                 (displayEnum, _result) =>
                 {
-                    if (displayEnum.Equals(DisplayEnum.PLAYED))
+                    if (displayEnum.Equals(DisplayEnum.Success))
                     {
                         // The reward is not granted here; the handler is parked in
                         // AdsUtil.actionAds and only a true result adds the knives.

@@ -116,7 +116,7 @@ public static class UserDataUtil
             if (!PlayerPrefs.HasKey("lastsignTime"))
             {
                 // The default is one day before now, so the first sign-in is allowed at once.
-                PlayerPrefs.SetInt("lastsignTime", DateTimeUtil.GetTimeStamp(DateTime.Now.AddDays(-1)));
+                PlayerPrefs.SetInt("lastsignTime", GlobalConst.ConvertDateTimeToInt(DateTime.Now.AddDays(-1)));
             }
             return PlayerPrefs.GetInt("lastsignTime");
         }

@@ -61,7 +61,7 @@ public class WinWindow : MonoBehaviour
         }
 
         DataStatisticsManager.levelEvent(UserDataUtil.userLv.ToString(), FightingManager.I._startTime,
-            (long)DateTimeUtil.GetTimeStamp(DateTime.Now), "PASS");
+            (long)GlobalConst.ConvertDateTimeToInt(DateTime.Now), "PASS");
     }
 
     private void OnBtnDoubleClick()
@@ -71,10 +71,10 @@ public class WinWindow : MonoBehaviour
         {
             return;
         }
-        AdsManager.DisplayAds(AdsType.REWARD_VIDEO, "激励视频_双倍金币", UserDataUtil.userLv, new HandelResult(),
+        AdsManager.DisplayAds(AdsType.Reward, "激励视频_双倍金币", UserDataUtil.userLv, new HandelResult(),
             (displayEnum, _result) =>
             {
-                if (displayEnum.Equals(DisplayEnum.PLAYED))
+                if (displayEnum.Equals(DisplayEnum.Success))
                 {
                     // Granted only when the deferred ad result reports success.
                     AdsUtil.actionAds = bSuccess =>

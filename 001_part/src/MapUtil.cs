@@ -236,10 +236,7 @@ public static class MapUtil
     public static void InitData(string _txt1, string _tex2)
     {
         // 初始化
-        mapdata = new MapSaveData()
-        {
-            maps = new List<MapSaveItem>()
-        };
+        mapdata = null;
         MapItemDataGroup mapItemDataGroup = JsonUtility.FromJson<MapItemDataGroup>(_tex2);
         maps = JsonUtility.FromJson<MapDataGroup>(_txt1).datas;
         mapitems = mapItemDataGroup.datas;

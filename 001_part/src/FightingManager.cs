@@ -281,6 +281,7 @@ public class FightingManager : MonoBehaviour
         {
             StartCoroutine(OverLevel(() =>
             {
+                _jsonLit = MapUtil.GetMapJsons(UserDataUtil.userLv + 1);
                 allShot = 0;
                 for (int i = 0; i < _jsonLit.Count; i++)
                 {

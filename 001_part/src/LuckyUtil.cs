@@ -38,9 +38,8 @@ public static class LuckyUtil
             for (int i = 0; i < luckyItems.Count; i++)
             {
                 _saveProb += luckyItems[i].prob;
-                // With the <= test, weights 10,20,30 select index 0 for draws 0..10, so index 0
-                // wins 11 of 60 draws.
-                if (_prob <= _saveProb)
+                // Weights 10,20,30 select index 0 for draws 0..9, so index 0 wins 10 of 60 draws.
+                if (_prob < _saveProb)
                 {
                     _result = i;
                     break;

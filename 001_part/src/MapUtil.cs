@@ -69,10 +69,10 @@ public static class MapUtil
         {
             // 重新生成地图信息
             int _level = level;
-            // Levels past 603 wrap around the table: 604 maps to 1, and 1206 maps to 0.
+            // Levels past 603 wrap around the table: 604 maps to 1, and 1206 maps to 603.
             if (_level > 603)
             {
-                _level %= 603;
+                _level = (_level - 1) % 603 + 1;
             }
             List<MapData> _maps = maps.FindAll(x => x.index.Equals(_level));
             mapdata = new MapSaveData();

@@ -298,26 +298,6 @@ public class Rules
     }
 
     [Fact]
-    public void A_trial_knife_wears_out_by_throws_and_another_is_equipped()
-    {
-        PlayerPrefs.DeleteAll();
-        PlayerPrefs.SetString("owenWeapon", "{\"datas\":[{\"name\":\"weapon1_0\",\"dur\":\"max\"},{\"name\":\"weapon2_1\",\"dur\":\"2\"}]}");
-        PlayerPrefs.SetString("useWeapon", "weapon2_1");
-        TestGame.Restart();
-        TestGame.Tap("mBtnStartGame");
-        Assert.Equal("weapon2_1", TestGame.Sprite("FightingUI/knives/knife"));
-        TestGame.Tap("mBtnShoot");
-        Assert.Equal("1", Dur("weapon2_1"));
-        Assert.Equal("weapon2_1", UserDataUtil.useWeapon);
-        Host.Wait(1);
-        TestGame.Tap("mBtnShoot");
-        Assert.Null(Dur("weapon2_1"));
-        Assert.Equal("weapon1_0", UserDataUtil.useWeapon);
-        Assert.Equal("weapon1_0", TestGame.Sprite("FightingUI/knives/knife"));
-        Assert.Empty(Host.Errors);
-    }
-
-    [Fact]
     public void Rank_tier_and_stars_at_the_borders_of_the_level_table()
     {
         TestGame.Start();

@@ -51,7 +51,8 @@ public class LuckyWindow : MonoBehaviour
                     if (bSuccess)
                     {
                         _lucky = LuckyUtil.getLuckyNum;
-                        float rot = LuckyUtil.getRot(_lucky);
+                        // The turn is counted from where the last spin stopped.
+                        float rot = LuckyUtil.getRot(_lucky) - mTfZQ.localEulerAngles.z;
                         // Ten extra full turns backwards are added to the target angle so the
                         // wheel spins visibly before stopping on the chosen slot.
                         rot = rot - 360f * 10;

@@ -55,35 +55,26 @@ namespace DG.Tweening
             => Make(target, () => target.position, v => target.position = snapping ? Round(v) : v, endValue, duration);
 
         public static Tweener DOMoveX(this Transform target, float endValue, float duration, bool snapping = false)
-            => Make(target, () => target.position.x, v =>
-            {
-                Vector3 p = target.position;
-                p.x = snapping ? Round(v) : v;
-                target.position = p;
-            }, endValue, duration);
+            => MoveAxis(target, false, false, endValue, duration, snapping);
 
         public static Tweener DOMoveY(this Transform target, float endValue, float duration, bool snapping = false)
-            => Make(target, () => target.position.y, v =>
-            {
-                Vector3 p = target.position;
-                p.y = snapping ? Round(v) : v;
-                target.position = p;
-            }, endValue, duration);
+            => MoveAxis(target, false, true, endValue, duration, snapping);
 
         public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
-            => Make(target, () => target.localPosition.x, v =>
-            {
-                Vector3 p = target.localPosition;
-                p.x = snapping ? Round(v) : v;
-                target.localPosition = p;
-            }, endValue, duration);
+            => MoveAxis(target, true, false, endValue, duration, snapping);
 
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
-            => Make(target, () => target.localPosition.y, v =>
+            => MoveAxis(target, true, true, endValue, duration, snapping);
+
+        /// <summary>Moves one axis (x, or y) of the world or local position.</summary>
+        static Tweener MoveAxis(Transform target, bool local, bool y, float endValue, float duration, bool snapping)
+            => Make(target, () => { Vector3 p = local ? target.localPosition : target.position; return y ? p.y : p.x; }, v =>
             {
-                Vector3 p = target.localPosition;
-                p.y = snapping ? Round(v) : v;
-                target.localPosition = p;
+                Vector3 p = local ? target.localPosition : target.position;
+                if (y) p.y = snapping ? Round(v) : v;
+                else p.x = snapping ? Round(v) : v;
+                if (local) target.localPosition = p;
+                else target.position = p;
             }, endValue, duration);
 
         public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)

@@ -133,7 +133,7 @@ namespace UnityEngine
             Image image = go.GetComponent<Image>();
             if (image != null && image.overrideSprite != null) sb.Append(" [").Append(image.overrideSprite.name).Append(']');
             Vector3 p = go.transform.position;
-            sb.AppendFormat(CultureInfo.InvariantCulture, " ({0:0}, {1:0})", p.x, p.y).Append('\n');
+            sb.AppendFormat(CultureInfo.InvariantCulture, " ({0:0}, {1:0})", Math.Round(p.x) + 0, Math.Round(p.y) + 0).Append('\n');
             foreach (Transform c in go.transform.children.ToArray()) Print(c.gameObject, depth + 1, sb);
         }
 

@@ -37,8 +37,6 @@ namespace UnityEngine
     {
         public static void Log(object message) { Console.Error.WriteLine(message); }
 
-        public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
-
         public static void LogError(object message)
         {
             Host.Errors.Add(message?.ToString());
@@ -92,7 +90,7 @@ namespace UnityEngine
         {
             for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsNotSerialized) yield return f;
+                    if (f.IsPublic || f.IsDefined(typeof(SerializeField))) yield return f;
         }
 
         static JsonNode Write(object v)

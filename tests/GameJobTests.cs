@@ -22,15 +22,16 @@ public class GameJobTests
     static string Kivi(string fruit) { return fruit.Replace("kiwi", "kivi"); }
 
     /// <summary>Each stage board of the fight as "type:slots", slots coded like mapdata (fruit number or 0).</summary>
-    static string[] Boards()
+    internal static string[] Boards()
     {
         return Children("mtfPointMap").Select(m => Name(m)[3] + ":" + string.Join("_", Enumerable.Range(0, m.childCount)
             .Select(i => m.GetChild(i)).Select(s => s.childCount == 0 ? 0 : Array.IndexOf(Fruits, Name(s.GetChild(0))) + 1))).ToArray();
     }
 
-    static void PassLevel()
+    /// <summary>Skips stages; three pass the level.</summary>
+    static void PassLevel(int stages = 3)
     {
-        for (int i = 0; i < 3; i++) { TestGame.Tap("mBtnNext"); Host.Wait(4.1f); }
+        for (int i = 0; i < stages; i++) { TestGame.Tap("mBtnNext"); Host.Wait(4.1f); }
     }
 
     static void ThrowUntilMiss()
@@ -173,7 +174,7 @@ public class GameJobTests
     {
         TestGame.Start();
         TestGame.Tap("mBtnStartGame");
-        for (int i = 0; i < skips; i++) { TestGame.Tap("mBtnNext"); Host.Wait(4.1f); }
+        PassLevel(skips);
         ThrowUntilMiss();
         int counter = MapUtil.iRwdCnt;
         Assert.True(counter >= 3 * skips);
@@ -205,7 +206,7 @@ public class GameJobTests
     {
         TestGame.Start();
         TestGame.Tap("mBtnStartGame");
-        for (int i = 0; i < 2; i++) { TestGame.Tap("mBtnNext"); Host.Wait(4.1f); }
+        PassLevel(2);
         TestGame.Tap("mBtnNext");
         Host.Wait(2f);
         string reward = "reward" + UserDataUtil.mapRwds;

@@ -252,20 +252,6 @@ public class Rules
 
     static string Dur(string knife) => UserDataUtil.owenWeapon.Find(w => w.name == knife)?.dur;
 
-    /// <summary>Stage boards of the fight, one letter a slot (fruit initial or '-').</summary>
-    static string Boards()
-    {
-        Transform p = Host.Find("FightingUI/mtfPointMap").transform;
-        string s = "";
-        for (int b = 0; b < p.childCount; b++)
-        {
-            Transform m = p.GetChild(b);
-            for (int i = 0; i < m.childCount; i++) s += m.GetChild(i).childCount > 0 ? m.GetChild(i).GetChild(0).name[0] : '-';
-            s += "|";
-        }
-        return s;
-    }
-
     static void ClearStage(int shots)
     {
         FightingManager f = FightingManager.I;
@@ -336,16 +322,16 @@ public class Rules
     {
         TestGame.Start(1);
         TestGame.Tap("mBtnStartGame");
-        string before = Boards();
+        string[] before = GameJobTests.Boards();
         TestGame.Restart(2);
         TestGame.Tap("mBtnStartGame");
-        Assert.True(before == Boards(), "level 1: " + before + " after a restart " + Boards());
+        Assert.Equal(before, GameJobTests.Boards());
         for (int i = 0; i < 3; i++) ClearStage(1);
         Assert.Equal(2, UserDataUtil.userLv);
-        before = Boards();
+        before = GameJobTests.Boards();
         TestGame.Restart(3);
         TestGame.Tap("mBtnStartGame");
-        Assert.True(before == Boards(), "level 2 reached by winning: " + before + " after a restart " + Boards());
+        Assert.Equal(before, GameJobTests.Boards());
         Assert.Empty(Host.Errors);
     }
 
@@ -359,7 +345,7 @@ public class Rules
             TestGame.Restart();
             TestGame.Tap("mBtnStartGame");
             Assert.True(MapUtil.Prog == 3, "level " + level + ": " + MapUtil.Prog + " stages");
-            Assert.Matches(@"^([-a-z]{9}\|){3}$", Boards());
+            Assert.All(GameJobTests.Boards(), b => Assert.Matches(@"^\d:([1-7]|0)(_[0-7]){8}$", b));
             Assert.Empty(Host.Errors);
         }
     }

@@ -86,13 +86,6 @@ namespace UnityEngine
 
         public static T FromJson<T>(string json) { return (T)Read(JsonNode.Parse(json), typeof(T)); }
 
-        static IEnumerable<FieldInfo> Fields(Type type)
-        {
-            for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (f.IsPublic || f.IsDefined(typeof(SerializeField))) yield return f;
-        }
-
         static JsonNode Write(object v)
         {
             switch (v)
@@ -111,7 +104,7 @@ namespace UnityEngine
                     return a;
             }
             var o = new JsonObject();
-            foreach (FieldInfo f in Fields(v.GetType())) o[f.Name] = Write(f.GetValue(v));
+            foreach (FieldInfo f in Cloner.SerializedFields(v.GetType())) o[f.Name] = Write(f.GetValue(v));
             return o;
         }
 
@@ -133,7 +126,7 @@ namespace UnityEngine
             }
             object result = Activator.CreateInstance(type, true);
             JsonObject obj = node.AsObject();
-            foreach (FieldInfo f in Fields(type))
+            foreach (FieldInfo f in Cloner.SerializedFields(type))
                 if (obj.TryGetPropertyValue(f.Name, out JsonNode value)) f.SetValue(result, Read(value, f.FieldType));
             return result;
         }

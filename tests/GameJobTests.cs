@@ -118,6 +118,9 @@ public class GameJobTests
     public void Job04_triple_knife_charges_come_from_an_ad_and_are_spent_per_throw()
     {
         TestGame.Start();
+        // Stage 1 is one vertical line of fruit, so the triple throw clears it.
+        PlayerPrefs.SetString("mapdata", "{\"level\":1,\"maps\":[{\"type\":1,\"idx\":0},{\"type\":1,\"idx\":0},{\"type\":1,\"idx\":0}]}");
+        TestGame.Restart();
         TestGame.Tap("mBtnStartGame");
         TestGame.Tap("mBtnThree");
         TestGame.Tap("ThreeKnifeGetWindow/mBtnClose");
@@ -134,6 +137,14 @@ public class GameJobTests
         Host.Wait(0.3f);
         Assert.All(Children("FightingUI/knives"), k => Assert.True(k.localPosition.y > 500));
         Assert.Equal((2, "2"), (UserDataUtil.threeCnt, TestGame.Text("mTxtThree")));
+
+        Host.Wait(4.7f);
+        Assert.Equal(1, FightingManager.I.mIProg);
+        Assert.Equal(new[] { 0f, -120f, 120f }, Children("FightingUI/knives").Select(k => k.gameObject.activeSelf && k.localPosition.y == 0 ? k.localPosition.x : float.NaN));
+        TestGame.Tap("mBtnShoot");
+        Host.Wait(0.3f);
+        Assert.All(Children("FightingUI/knives"), k => Assert.True(k.localPosition.y > 500));
+        Assert.Equal((1, "1"), (UserDataUtil.threeCnt, TestGame.Text("mTxtThree")));
         Assert.Empty(Host.Errors);
     }
 

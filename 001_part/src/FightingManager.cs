@@ -224,6 +224,8 @@ public class FightingManager : MonoBehaviour
             _mapManager = dicMaps[progress];
 
             knife.ResetPositin();
+            bThree = bThree && UserDataUtil.threeCnt > 0;
+            ThreeEvent(bThree);
 
             action?.Invoke();
 
@@ -290,6 +292,8 @@ public class FightingManager : MonoBehaviour
                 }
                 _mapManager = dicMaps[progress];//获取当前地图
                 knife.ResetPositin();
+                bThree = bThree && UserDataUtil.threeCnt > 0;
+                ThreeEvent(bThree);
 
                 if(!isFrist)
                 {

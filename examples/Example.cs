@@ -31,16 +31,17 @@ public static class Example
 
         // 1. The SDK, as a game calls it
         var handle = new Handle();
+        Action<DisplayEnum, string> shown = (result, name) => Console.WriteLine("  " + result + " " + name);
         Console.WriteLine("HaveCaches(Reward, slot1): " + AdsManager.HaveCaches(AdsType.Reward, "slot1", 1));
         Console.WriteLine("CacheAds(Reward, slot1)");
         AdsManager.CacheAds(AdsType.Reward, "slot1", handle);
         Host.RunFrame();
         Console.WriteLine("DisplayAds(Reward, slot1)");
-        AdsManager.DisplayAds(AdsType.Reward, "slot1", 1, handle, (result, name) => Console.WriteLine("  " + result + " " + name));
+        AdsManager.DisplayAds(AdsType.Reward, "slot1", 1, handle, shown);
         Host.RunFrame();
         Console.WriteLine("DisplayAds(Reward, slot1) offline");
         Host.Reachability = NetworkReachability.NotReachable;
-        AdsManager.DisplayAds(AdsType.Reward, "slot1", 1, handle, (result, name) => Console.WriteLine("  " + result + " " + name));
+        AdsManager.DisplayAds(AdsType.Reward, "slot1", 1, handle, shown);
         Host.RunFrame();
         Host.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         Console.WriteLine("requests");

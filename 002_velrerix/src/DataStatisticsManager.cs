@@ -100,9 +100,8 @@ public static class DataStatisticsManager  {
     public static void EventComplete(DataStatisticsType type, string _strUserName, string _level)
     {
         if (bOpenlog) Debug.Log(string.Format("DataStatisticsManager editor EventComplete---type:{0}--name:{1}--lv:{2}", type.ToString(), _strUserName, _level));
-        // The Windows editor is let through but Init creates nothing there, so dataStatistics
-        // stays null and the call throws.
-        if (Application.platform.Equals(RuntimePlatform.Android) || Application.platform.Equals(RuntimePlatform.WindowsEditor))
+        // Only Android is let through: Init creates nothing in the Windows editor.
+        if (Application.platform.Equals(RuntimePlatform.Android))
         {
             IsNull();
             dataStatistics.EventComplete(type, _strUserName, _level);
@@ -115,8 +114,8 @@ public static class DataStatisticsManager  {
     /// <param name="_adsSoltName">广告名称</param>
     public static bool CanPlayAdsOfType(string _adsSoltName, int _level)
     {
-        // Non-Android, non-editor platforms allow every ad by default.
-        if (Application.platform.Equals(RuntimePlatform.Android) || Application.platform.Equals(RuntimePlatform.WindowsEditor))
+        // Off Android every ad is allowed by default.
+        if (Application.platform.Equals(RuntimePlatform.Android))
         {
             IsNull();
             return dataStatistics.CanPlayAdsOfType(_adsSoltName, _level);
@@ -133,7 +132,7 @@ public static class DataStatisticsManager  {
     /// <param name="_strSoltName">广告名称</param>
     public static string[] AdsArrayWithSoltId(AdsType _type, string _strSoltName)
     {
-        if (Application.platform.Equals(RuntimePlatform.Android) || Application.platform.Equals(RuntimePlatform.WindowsEditor))
+        if (Application.platform.Equals(RuntimePlatform.Android))
         {
             IsNull();
             string _strAdsArray = dataStatistics.AdsArrayWithSoltId(_type, _strSoltName);
@@ -161,7 +160,7 @@ public static class DataStatisticsManager  {
     /// <param name="style">震动幅度</param>
     public static void ImpactFeedBack(int style)
     {
-        if (Application.platform.Equals(RuntimePlatform.Android) || Application.platform.Equals(RuntimePlatform.WindowsEditor))
+        if (Application.platform.Equals(RuntimePlatform.Android))
         {
             IsNull();
             dataStatistics.ImpactFeedBack(style);
@@ -170,7 +169,7 @@ public static class DataStatisticsManager  {
 
     public static void CustomEvent(string _strCode, string _strValue)
     {
-        if (Application.platform.Equals(RuntimePlatform.Android) || Application.platform.Equals(RuntimePlatform.WindowsEditor))
+        if (Application.platform.Equals(RuntimePlatform.Android))
         {
             IsNull();
             dataStatistics.CustomEvent(_strCode, _strValue);
@@ -185,7 +184,7 @@ public static class DataStatisticsManager  {
     /// </result>
     public static int RwdBreaksTimeCnt()
     {
-        if (Application.platform.Equals(RuntimePlatform.Android) || Application.platform.Equals(RuntimePlatform.WindowsEditor))
+        if (Application.platform.Equals(RuntimePlatform.Android))
         {
             IsNull();
             return dataStatistics.RwdBreaksTimeCnt();
@@ -207,7 +206,7 @@ public static class DataStatisticsManager  {
     /// <param name="_level">玩家等级</param>
     public static void AdsEvent(string _strType, string _strSoltId, string _strSoltName, string _level)
     {
-        if (Application.platform.Equals(RuntimePlatform.Android) || Application.platform.Equals(RuntimePlatform.WindowsEditor))
+        if (Application.platform.Equals(RuntimePlatform.Android))
         {
             IsNull();
             dataStatistics.AdsEvent(_strType, _strSoltId, _strSoltName, _level);
@@ -222,7 +221,7 @@ public static class DataStatisticsManager  {
     /// <param name="_strSoltName">广告名称</param>
     public static void AdsShowComplete(AdsType _adsType, string _strSoltId, string _strSoltName, string _strPlatform)
     {
-        if (Application.platform.Equals(RuntimePlatform.Android) || Application.platform.Equals(RuntimePlatform.WindowsEditor))
+        if (Application.platform.Equals(RuntimePlatform.Android))
         {
             IsNull();
             dataStatistics.AdsShowComplete(_adsType, _strSoltId, _strSoltName, _strPlatform);
@@ -239,7 +238,7 @@ public static class DataStatisticsManager  {
     public static void ErrorLog(string soltId,string adType, string platform, string errorCode, string errorMsg)
     {
         if (bOpenlog) Debug.Log(string.Format("DataStatisticsManager editor ErrorLog---type:{0}--name:{1}--code:{2}",adType,platform, errorCode));
-        if (Application.platform.Equals(RuntimePlatform.Android) || Application.platform.Equals(RuntimePlatform.WindowsEditor))
+        if (Application.platform.Equals(RuntimePlatform.Android))
         {
             IsNull();
             dataStatistics.ErrorLog(soltId,adType, platform, errorCode,errorMsg);

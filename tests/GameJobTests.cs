@@ -191,6 +191,7 @@ public class GameJobTests
         Assert.True(counter >= 3 * skips);
         Assert.Single(TestGame.Calls("levelEvent(1, "), c => c.EndsWith("FAILURE)"));
         TestGame.Tap(button);
+        if (factor == 2) TestGame.Tap(button);
         Host.Wait(3.5f);
         Assert.Equal(factor * counter, PlayerPrefs.GetInt("coin"));
         Assert.True(TestGame.IsOpen("MainUI") && !TestGame.IsOpen("FailedWindow"));
@@ -238,6 +239,7 @@ public class GameJobTests
     {
         int coin = UserDataUtil.coin, gem = UserDataUtil.diamond, knives = UserDataUtil.owenWeapon.Count;
         TestGame.Tap(button);
+        if (button.EndsWith("mBtnStart")) Host.Tap(button);
         Host.Wait(6f);
         string prize = Enumerable.Range(0, 6).Select(i => Host.Find("LuckySpin/mTfZQ/" + i))
             .OrderBy(g => g.transform.position.y).Last().transform.GetChild(1).GetComponent<Text>().text;
@@ -258,6 +260,7 @@ public class GameJobTests
         SpinPays("LuckySpin/mBtnAgain");
         SpinPays("LuckySpin/mBtnAgain");
         Assert.Equal(2, TestGame.Calls("adShow(").Length);
+        Assert.Equal(3, PlayerPrefs.GetInt("rotary_draw"));
         TestGame.Tap("LuckySpin/mBtnNo");
         Assert.False(TestGame.IsOpen("LuckySpin"));
         Assert.Empty(Host.Errors);

@@ -215,12 +215,18 @@ public class UncalledScriptTests
         TestGame.Start();
         TestGame.Tap("mBtnStartGame");
         var prefab = ((List<MapManager>)Rules.Field(FightingManager.I, "maps"))[0];
-        GameObject board = UnityEngine.Object.Instantiate(prefab.gameObject);
-        var m1 = board.AddComponent<MapManager1>();
-        foreach (string f in new[] { "fruitObjs", "mtfFurits" })
-            typeof(MapManager1).GetField(f, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(m1, Rules.Field(board.GetComponent<MapManager>(), f));
+        MapManager1 Board()
+        {
+            var m = UnityEngine.Object.Instantiate(prefab.gameObject).AddComponent<MapManager1>();
+            foreach (string f in new[] { "fruitObjs", "mtfFurits" })
+                typeof(MapManager1).GetField(f, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(m, Rules.Field(m.GetComponent<MapManager>(), f));
+            return m;
+        }
+        var m1 = Board();
+        GameObject board = m1.gameObject;
         int[] json = { 0, 1, 0, 0, 5, 0, 0, 3, 0 };
-        m1.Init(new MapJson { type = 1, json = json.ToList() });
+        var map = new MapJson { type = 1, json = json.ToList() };
+        m1.Init(map);
         Host.RunFrame();
         string[] fruit = { null, "apple", "kiwi", "lemon", "mango", "orange", "pineapple", "watermelon" };
         for (int i = 0; i < 9; i++)
@@ -240,6 +246,17 @@ public class UncalledScriptTests
         float z2 = board.transform.localEulerAngles.z;
         Assert.InRange(z1, 1, 359);
         Assert.NotEqual(z1, z2, 0);
+
+        // Init for a new map replaces the spin: the board then turns as a fresh one with the same pattern.
+        var fresh = Board();
+        UnityEngine.Random.InitState(4);
+        m1.Init(map);
+        UnityEngine.Random.InitState(4);
+        fresh.Init(map);
+        float[] from = { board.transform.localEulerAngles.z, fresh.transform.localEulerAngles.z };
+        Host.Wait(1f);
+        float Turned(float a, MapManager1 m) => ((m.transform.localEulerAngles.z - a) % 360 + 540) % 360 - 180;
+        Assert.Equal(Turned(from[1], fresh), Turned(from[0], m1), 1);
         Assert.Empty(Host.Errors);
     }
 }
@@ -374,6 +391,7 @@ public class Rules
     public void Settlement_on_a_cleared_board_moves_to_the_next_stage_and_after_the_last_to_the_next_level()
     {
         TestGame.Start();
+        UserDataUtil.mapRwds = string.Join("_", Enumerable.Range(0, 25));
         TestGame.Tap("mBtnStartGame");
         FightingManager f = FightingManager.I;
         MapManager first = f.mapManager;
@@ -386,7 +404,10 @@ public class Rules
         Assert.Equal(1, UserDataUtil.userLv);
         ClearStage(1);
         Assert.False(TestGame.IsOpen("WinWindow"));
-        ClearStage(1);
+        // All 25 map rewards were drawn before: the draw starts a new round rather than hanging.
+        var level = new System.Threading.Thread(() => ClearStage(1)) { IsBackground = true };
+        level.Start();
+        Assert.True(level.Join(20000));
         Assert.Equal(2, UserDataUtil.userLv);
         Assert.Equal(0, f.mIProg);
         Assert.True(TestGame.IsOpen("WinWindow"));
@@ -415,6 +436,27 @@ public class Rules
         Assert.Equal(DateTime.Today, GlobalConst.ConvertLongToDateTime(UserDataUtil.lastSignTime).Date);
         TestGame.Tap("SignWindow/mBtnGet");
         Assert.Equal(1, UserDataUtil.signCnt);
+        TestGame.Tap("GetRewardWindow/mBtnGet");
+        Host.Wait(2.5f);
+
+        // Day 4 lends a knife of pool 2 for 10 throws; a second tap on the claim gives nothing more.
+        UserDataUtil.signCnt = 3;
+        UserDataUtil.lastSignTime = GlobalConst.ConvertDateTimeToInt(DateTime.Today.AddSeconds(-1));
+        TestGame.Tap("mBtnSign");
+        TestGame.Tap("SignWindow/mBtnGet");
+        TestGame.Tap("GetRewardWindow/mBtnGet");
+        Host.Tap("GetRewardWindow/mBtnGet");
+        Host.Wait(1.5f);
+        Assert.Single(UserDataUtil.owenWeapon, w => w.name.StartsWith("weapon2_") && w.dur == "10");
+        TestGame.Tap("SignWindow/mBtnClose");
+
+        // After the seventh day no day is left to claim.
+        UserDataUtil.signCnt = 7;
+        UserDataUtil.lastSignTime = GlobalConst.ConvertDateTimeToInt(DateTime.Today.AddSeconds(-1));
+        TestGame.Tap("mBtnSign");
+        Assert.Equal("sign_done", TestGame.Sprite("SignWindow/mBtnGet/mImgGet"));
+        TestGame.Tap("SignWindow/mBtnGet");
+        Assert.False(TestGame.IsOpen("GetRewardWindow"));
         Assert.Empty(Host.Errors);
     }
 
@@ -439,13 +481,28 @@ public class Rules
         Assert.Equal("max", bought.dur);
         Assert.Equal(bought.name, UserDataUtil.useWeapon);
 
-        Assert.Null(Host.Drag("EquipScreen/mTfMove/0/0", -100));
+        // The pages follow the finger over the whole drag, also when they sit at the local origin.
+        Transform pages = Host.Find("EquipScreen/mTfMove").transform;
+        pages.localPosition = Vector3.zero;
+        var item = pages.GetChild(0).GetChild(0).GetComponent<EquipItem>();
+        var move = new UnityEngine.EventSystems.PointerEventData { delta = new Vector2(-50, 0) };
+        item.OnDrag(move);
+        item.OnDrag(move);
+        Assert.Equal(-100f, pages.localPosition.x);
+        item.OnEndDrag(move);
         Assert.Null(Host.Drag("EquipScreen/mTfMove/0/0", -100));
         Assert.Equal("200", TestGame.Text("EquipScreen/mBtnGet/mTxtCurNum"));
         TestGame.Tap("EquipScreen/mBtnGet");
         Host.Wait(2);
         Assert.Equal(199, UserDataUtil.diamond);
         Assert.Equal(2, UserDataUtil.owenWeapon.Count);
+
+        // With every knife of the page owned there is nothing to buy, and the gems stay.
+        UserDataUtil.diamond = 200;
+        for (int i = 0; i < 4; i++) UserDataUtil.AddWeapon("weapon3_" + i, "max");
+        TestGame.Tap("EquipScreen/mBtnGet");
+        Host.Wait(2);
+        Assert.Equal((200, 6), (UserDataUtil.diamond, UserDataUtil.owenWeapon.Count));
         Assert.Empty(Host.Errors);
     }
 

@@ -48,6 +48,7 @@ public class CurrencyItem : MonoBehaviour
             if (_coinNum < 0)
             {
                 mTxtCoinNum.text = "0";
+                return;
             }
             // From 100000 up the count shows in thousands, rounded down: 123456 shows "123k".
             if (_coinNum >= 100000)
@@ -70,10 +71,10 @@ public class CurrencyItem : MonoBehaviour
 
             UserDataUtil.diamond = _gemNum;
             
-            // This writes the coin text, not the gem text.
             if (_gemNum < 0)
             {
-                mTxtCoinNum.text = "0";
+                mTxtGemNum.text = "0";
+                return;
             }
             
             if (_gemNum >= 100000)

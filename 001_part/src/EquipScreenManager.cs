@@ -156,8 +156,7 @@ public class EquipScreenManager : MonoBehaviour
     {
         if (costIcon.Equals("coin"))
         {
-            // Coins are deducted only when a random equip exists, while the gem branch below
-            // deducts before drawing.
+            // Coins or gems are deducted only when a random equip exists.
             if (UserDataUtil.coin >= costNum)
             {
                 EquipItemData data = EquipUtil.getRandomEquip(dToogle.id + 1);
@@ -176,13 +175,16 @@ public class EquipScreenManager : MonoBehaviour
         {
             if (UserDataUtil.diamond >= costNum)
             {
-                UserDataUtil.diamond -= costNum;
-                DataStatisticsManager.CustomEvent("DiamondNum", costNum.ToString());
                 EquipItemData data = EquipUtil.getRandomEquip(dToogle.id + 1);
-                UserDataUtil.AddWeapon(data.icon, "max", () =>
+                if (data != null)
                 {
-                    OnAnimator(data);
-                });
+                    UserDataUtil.diamond -= costNum;
+                    DataStatisticsManager.CustomEvent("DiamondNum", costNum.ToString());
+                    UserDataUtil.AddWeapon(data.icon, "max", () =>
+                    {
+                        OnAnimator(data);
+                    });
+                }
             }
         }
     }
@@ -253,18 +255,18 @@ public class EquipScreenManager : MonoBehaviour
 
     public void OnDrag(float dela)
     {
-        // A zero vector marks "no drag in progress", so the first drag call records the start
+        // No start (null) marks "no drag in progress", so the first drag call records the start
         // position.
-        if (startMove.Equals(default(Vector3)))
+        if (startMove == null)
         {
             startMove = mTfMove.localPosition;
         }
-        Vector3 _positoin = startMove;
+        Vector3 _positoin = startMove.Value;
         _positoin.x += dela;
         mTfMove.localPosition = _positoin;
     }
 
-    private Vector3 startMove;
+    private Vector3? startMove;
     public void EndDrag(int left)
     {
         startMove = default;

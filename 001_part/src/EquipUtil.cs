@@ -78,7 +78,7 @@ public static class EquipUtil
 
     /// <summary>
     /// Picks among equips of this unlock type that the player does not own with dur "max". If all
-    /// are owned, the range is empty and indexing throws.
+    /// are owned, there is none and the result is null.
     /// </summary>
     public static EquipItemData getRandomEquip(int type)
     {
@@ -98,6 +98,7 @@ public static class EquipUtil
             }
         }
 
+        if (_datas.Count == 0) return null;
         int _rand = UnityEngine.Random.Range(0, _datas.Count);
         return _datas[_rand];
     }

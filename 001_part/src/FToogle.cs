@@ -23,8 +23,8 @@ public class FToogle : MonoBehaviour
 
         if((num%2).Equals(0))
         {
-            // Even-count branch. Example: cell 20, spacing 10, num 4 gives start -30-25=-55.
-            _startpos = -(num / 2 - 1) * (mfCellSize + mfSpacing) - (mfCellSize + mfSpacing / 2f);
+            // Even-count branch. Example: cell 20, spacing 10, num 4 gives start -30-15=-45.
+            _startpos = -(num / 2 - 1) * (mfCellSize + mfSpacing) - (mfCellSize + mfSpacing) / 2f;
         }
         else
         {

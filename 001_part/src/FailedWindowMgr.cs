@@ -50,9 +50,10 @@ public class FailedWindowMgr : MonoBehaviour
 
     private void OnBtnNoClick()
     {
-        // btnLock gates reward and revive clicks, and is cleared 0.2 seconds after the window
-        // closes.
+        // btnLock gates reward and revive clicks from the first claim on, and is cleared 0.2
+        // seconds after the window closes.
         if (btnLock) return;
+        btnLock = true;
         AnimatorMgr.I.ShowCurrencyAnimator(0,mBtnNo.transform,FightingManager.I.currencyItem.tfCoin, () =>
         {
             // Normal claim pays twice iRwdCnt; the counter is reset only after the coins have been
@@ -102,7 +103,7 @@ public class FailedWindowMgr : MonoBehaviour
                 {
                     if (bSuccess)
                     {
-                        AnimatorMgr.I.ShowCurrencyAnimator(0, mBtnNo.transform, FightingManager.I.currencyItem.tfCoin, () =>
+                        AnimatorMgr.I.ShowCurrencyAnimator(0, mBtnDouble.transform, FightingManager.I.currencyItem.tfCoin, () =>
                         {
                             // The ad-doubled claim pays four times iRwdCnt, twice the normal
                             // claim.

@@ -416,7 +416,7 @@ public class FightingManager : MonoBehaviour
                 UserDataUtil.RemoveWeapon(data.name);
                 
                 //Use defalut
-                int rand = Random.Range(0, UserDataUtil.owenWeapon.Count - 1);
+                int rand = Random.Range(0, UserDataUtil.owenWeapon.Count);
                 UserDataUtil.useWeapon = UserDataUtil.owenWeapon[rand].name;
                 knife.GetComponent<Image>().overrideSprite = SpriteManager.I.getSprite(UserDataUtil.useWeapon);
                 for (int i = 0; i < knifes.Count; i++)

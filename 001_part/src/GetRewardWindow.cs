@@ -114,6 +114,8 @@ public class GetRewardWindow : MonoBehaviour
 
     private void OnGetClick()
     {        
+        // One claim only: the button is off until the window closes.
+        mBtnGet.enabled = false;
         string[] icon = RewardUtil.strIcon.Split('&');
         string[] num = RewardUtil.strNum.Split('&');
         // isEnd records whether a coin or gem entry came before a weapon; when none did, the

@@ -71,6 +71,8 @@ public class LuckyWindow : MonoBehaviour
     }
     private void OnBtnStartClick()
     {               
+        // The free spin starts once; the button stays hidden from here on.
+        mBtnStart.gameObject.SetActive(false);
         float rot = LuckyUtil.getRot(_lucky);
         rot = rot - 360f*10;
         mTfZQ.DOBlendableRotateBy(new Vector3(0, 0, rot), 5f).SetEase(animationCurve).OnComplete(() =>

@@ -113,6 +113,7 @@ public class MapManager : MonoBehaviour
         // The count drops once per call with no check for the same piece twice, so calling again
         // for one piece ends the level early.
         furitNum -= 1;
+        fruitItems.Remove(fruitItem);
         Destroy(fruitItem.gameObject);
     }
 
@@ -138,9 +139,9 @@ public class MapManager : MonoBehaviour
             timer = 0.2f;
             if (fruitItems.Count <= 0)
                 return;
-            // Picks the piece to wobble among every piece placed this level; removed pieces are
-            // not taken out of fruitItems. Index 4 is rerolled into 0 to 3, so it is never picked,
-            // as long as the list has at least five entries.
+            // Picks the piece to wobble among the pieces still on the board; DelFruit takes removed
+            // ones out of fruitItems. Index 4 is rerolled into 0 to 3, so it is never picked, as
+            // long as the list has at least five entries.
             int idx = Random.Range(0, fruitItems.Count);
             if (idx == 4)
                 idx = Random.Range(0, 4);

@@ -16,6 +16,7 @@ public class MapManager1 : MonoBehaviour
     private List<FruitItem> fruitItems = new List<FruitItem>();
     private int furitNum = 0;
     private float timer = 0.2f;
+    private Sequence s;
 
     void Awake() 
     {
@@ -65,11 +66,12 @@ public class MapManager1 : MonoBehaviour
 
     /// <summary>
     /// Each call lowers furitNum by one with no guard, so calling it twice for the same fruit ends
-    /// the level early; the item also stays in fruitItems after destruction.
+    /// the level early; the item is taken out of fruitItems.
     /// </summary>
     public void DelFruit(FruitItem fruitItem)
     {
         furitNum--;
+        fruitItems.Remove(fruitItem);
         Destroy(fruitItem.gameObject);
     }
 
@@ -116,8 +118,6 @@ public class MapManager1 : MonoBehaviour
             {
                 m = UnityEngine.Random.Range(0, 4);
             }
-            // fruitItems is never pruned in DelFruit, so this can pick a fruit whose object was
-            // already destroyed.
             fruitItems[m].playRotate();
         }
     }
@@ -138,9 +138,10 @@ public class MapManager1 : MonoBehaviour
     private void setRotateType(RotateType type)
     {
 
-        // Every pattern loops forever (-1) and the sequence is not stored, so calling Init again
-        // adds a second sequence on the same transform instead of replacing the first.
-        Sequence s =  DOTween.Sequence();
+        // Every pattern loops forever (-1), so the sequence of an earlier Init is killed first and
+        // a new map replaces its spin.
+        if (s != null) s.Kill();
+        s =  DOTween.Sequence();
         switch (type)
         {
             case RotateType.type0:

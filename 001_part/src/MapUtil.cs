@@ -140,7 +140,7 @@ public static class MapUtil
     {
         List<MapItemData> _mapItems = mapitems.FindAll(x => x.type.Equals(type));
         int num = UnityEngine.Random.Range(0, _mapItems.Count);
-        if (num >= maps.Count)
+        if (num >= _mapItems.Count)
         {
             num = _mapItems.Count - 1;
         }
@@ -176,8 +176,13 @@ public static class MapUtil
             }
             // 已经通过的关卡勾选
             _num = _tempArray[0];
-            // Starts at the first saved number, which is always present, so the loop draws at
-            // least once.
+            // With all 25 saved a new round starts from that first number; otherwise it is always
+            // present, so the loop draws at least once.
+            if (_tempArray.Count >= 25)
+            {
+                _tempArray.Clear();
+                _saveStr = string.Empty;
+            }
             while (_tempArray.Contains(_num))
             {
                 _num = UnityEngine.Random.Range(0, 25);

@@ -42,8 +42,8 @@ public class SignWindow : MonoBehaviour
 			signItems[i].SetState(i < UserDataUtil.signCnt);
 		}
 		// Compares dates only, so a claim is allowed once the local date has moved past the last
-		// claim's date, whatever the hour.
-		if (System.DateTime.Now.Date > GlobalConst.ConvertLongToDateTime(UserDataUtil.lastSignTime).Date)
+		// claim's date, whatever the hour, while a day of the list is left.
+		if (System.DateTime.Now.Date > GlobalConst.ConvertLongToDateTime(UserDataUtil.lastSignTime).Date && UserDataUtil.signCnt < _lits.Count)
 		{
 			_canRwd = true;
 		}
@@ -63,8 +63,7 @@ public class SignWindow : MonoBehaviour
 		if (_canRwd)
 		{
 			_canRwd = false;
-			// signCnt reaching the length of _lits throws here, since nothing checks for the end
-			// of the list.
+			// Init allows a claim only while signCnt is below the length of _lits.
 			SignItemData data = _lits[UserDataUtil.signCnt];
 			// Count and time are saved before the reward is shown so closing the reward window
 			// cannot let the same day be claimed twice.

@@ -82,7 +82,7 @@ public class WinWindow : MonoBehaviour
                         if (bSuccess)
                         {
                             btnLock = true;
-                            AnimatorMgr.I.ShowCurrencyAnimator(1, mBtnRwd.transform,
+                            AnimatorMgr.I.ShowCurrencyAnimator(1, mBtnDouble.transform,
                                 FightingManager.I.currencyItem.tfCoin);
 
                             // The double payout is iRwdCnt*4, twice the normal iRwdCnt*2; iRwdCnt

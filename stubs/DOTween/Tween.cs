@@ -32,6 +32,9 @@ namespace DG.Tweening
 
         public void Pause() => playing = false;
 
+        /// <summary>Stops the tween where it is; it is dropped on the next tick.</summary>
+        public void Kill() => killed = true;
+
         /// <summary>Rewinds to the captured start values and plays again.</summary>
         public void Restart(bool includeDelay = true)
         {

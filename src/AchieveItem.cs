@@ -75,7 +75,7 @@ public class AchieveItem : MonoBehaviour
         data = _data;
         bCanReceive = false;
         var num = UserDataUtil.getNumOfDataProgress(_data.index);
-        var getidx = UserDataUtil.TaskRewardIndex(_data.index);
+        var claimedCnt = UserDataUtil.TaskRewardIndex(_data.index);
         int getIdx = -1;
         // 查找下一个可以领取的任务
         for (int i = 0; i < _data.datas.Count; i++)
@@ -88,9 +88,9 @@ public class AchieveItem : MonoBehaviour
 
             idx++;
 
-            // getidx is how many tiers are already claimed; e.g. getidx 2 with three completed
-            // tiers makes tier 3 claimable.
-            if (getidx < idx)
+            // claimedCnt is how many tiers are already claimed; e.g. claimedCnt 2 with three
+            // completed tiers makes tier 3 claimable.
+            if (claimedCnt < idx)
             {
                 bCanReceive = true;
                 break;

@@ -39,10 +39,10 @@ public static class Algorithm
 
             for (int i = 0; i < needRandom; i++)
             {
-                var ints = getRandomObj(_all);
+                var tObj = getRandomObj(_all);
                 if (null != action)
                 {
-                    action.Invoke(ints);
+                    action.Invoke(tObj);
                 }
             }
         }

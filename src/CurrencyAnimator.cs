@@ -27,10 +27,10 @@ public class CurrencyAnimator : MonoBehaviour
             mImgs[i].overrideSprite = sprites[type];
         }
 
-        StartCoroutine(G(tfStart, tfEnd, action));
+        StartCoroutine(FlyToTarget(tfStart, tfEnd, action));
     }
     
-    IEnumerator G(Transform tfStart, Transform tfEnd, Action action = null)
+    IEnumerator FlyToTarget(Transform tfStart, Transform tfEnd, Action action = null)
     {
         // Icons burst out one by one, 0.08 s apart, then fly to the counter together.
         for (int i = 0; i < mImgs.Count; i++)

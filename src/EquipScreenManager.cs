@@ -102,28 +102,28 @@ public class EquipScreenManager : MonoBehaviour
     private string costIcon = string.Empty;
     private void Init()
     {
-        List<EquipItemData> an = EquipUtil.getEquips(1);
-        List<EquipItemData> skill = EquipUtil.getEquips(2);
-        List<EquipItemData> tf = EquipUtil.getEquips(3);
-        List<EquipItemData> ulti = EquipUtil.getEquips(4);
+        List<EquipItemData> melee = EquipUtil.getEquips(1);
+        List<EquipItemData> ranged = EquipUtil.getEquips(2);
+        List<EquipItemData> support = EquipUtil.getEquips(3);
+        List<EquipItemData> ultimate = EquipUtil.getEquips(4);
 
         // The grid index is the unlock type minus one, so mTfGrids needs four entries in type
         // order.
-        for (int i = 0; i < an.Count; i++)
+        for (int i = 0; i < melee.Count; i++)
         {
-            allData.Add(AddTemplate(0, an[i]));
+            allData.Add(AddTemplate(0, melee[i]));
         }
-        for (int i = 0; i < skill.Count; i++)
+        for (int i = 0; i < ranged.Count; i++)
         {
-            allData.Add(AddTemplate(1, skill[i]));
+            allData.Add(AddTemplate(1, ranged[i]));
         }
-        for (int i = 0; i < tf.Count; i++)
+        for (int i = 0; i < support.Count; i++)
         {
-            allData.Add(AddTemplate(2, tf[i]));
+            allData.Add(AddTemplate(2, support[i]));
         }
-        for (int i = 0; i < ulti.Count; i++)
+        for (int i = 0; i < ultimate.Count; i++)
         {
-            allData.Add(AddTemplate(3, ulti[i]));
+            allData.Add(AddTemplate(3, ultimate[i]));
         }
     }
     private List<EquipItem> allData = new List<EquipItem>();
@@ -207,10 +207,10 @@ public class EquipScreenManager : MonoBehaviour
             _randoms.Add(_temp[UnityEngine.Random.Range(0, _temp.Count)]);
         }
         _randoms.Add(_item);
-        StartCoroutine(GGG(_randoms, _data));
+        StartCoroutine(PlayDrawRoll(_randoms, _data));
     }
 
-    private IEnumerator GGG(List<EquipItem> _randoms, EquipItemData _data)
+    private IEnumerator PlayDrawRoll(List<EquipItem> _randoms, EquipItemData _data)
     {
         yield return null;
         // Each highlight lasts 0.1 seconds, so eleven steps take about 1.1 seconds before the list

@@ -334,8 +334,8 @@ public class FightingManager : MonoBehaviour
     {
         string lockDan = UserDataUtil.userDan;
         int dlv;
-        int dan;
-        int current = LevelUtil.iDan(UserDataUtil.userLv, out dlv, out dan);
+        int star;
+        int current = LevelUtil.iDan(UserDataUtil.userLv, out dlv, out star);
 
         if(UserDataUtil.userLv<5)
         {

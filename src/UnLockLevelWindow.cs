@@ -28,8 +28,8 @@ public class UnLockLevelWindow : MonoBehaviour
     private void Init()
     {
         int lv = 0;
-        int dan;
-        var id = LevelUtil.iDan(UserDataUtil.userLv, out lv, out dan);
+        int star;
+        var id = LevelUtil.iDan(UserDataUtil.userLv, out lv, out star);
         var str = LevelUtil.strDan(id, lv);
         mTxtLv.text = "恭喜达到" + str;
         // Sprites are indexed from zero, so id 1 uses mSprites[0].

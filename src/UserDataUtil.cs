@@ -193,8 +193,8 @@ public static class UserDataUtil
                 AddWeapon("", "");
             }
 
-            WeaponSaveGroupData aa = JsonUtility.FromJson<WeaponSaveGroupData>(PlayerPrefs.GetString("owenWeapon"));
-            return aa.datas;
+            WeaponSaveGroupData groupData = JsonUtility.FromJson<WeaponSaveGroupData>(PlayerPrefs.GetString("owenWeapon"));
+            return groupData.datas;
         }
     }
     // 已经通过的地图及奖励
@@ -252,31 +252,31 @@ public static class UserDataUtil
     {
         if (!PlayerPrefs.HasKey("owenWeapon"))
         {
-            WeaponSaveGroupData aa = new WeaponSaveGroupData()
+            WeaponSaveGroupData groupData = new WeaponSaveGroupData()
             {
                 datas = new List<WeaponSaveData>()
             };
             // 初始武器
-            aa.datas.Add(new WeaponSaveData()
+            groupData.datas.Add(new WeaponSaveData()
             {
                 name = "weapon1_0",
                 dur = "max"
             });
-            PlayerPrefs.SetString("owenWeapon", JsonUtility.ToJson(aa));
+            PlayerPrefs.SetString("owenWeapon", JsonUtility.ToJson(groupData));
         }
         if (!string.IsNullOrEmpty(icon))
         {
-            WeaponSaveGroupData aa = JsonUtility.FromJson<WeaponSaveGroupData>(PlayerPrefs.GetString("owenWeapon"));
+            WeaponSaveGroupData groupData = JsonUtility.FromJson<WeaponSaveGroupData>(PlayerPrefs.GetString("owenWeapon"));
             WeaponSaveData _saveData = new WeaponSaveData()
             {
                 dur = _dur,
                 name = icon
             };
             // The icon must already be owned. Otherwise FindIndex returns -1.
-            int _temp = aa.datas.FindIndex(x => x.name.Equals(_saveData.name));
+            int _temp = groupData.datas.FindIndex(x => x.name.Equals(_saveData.name));
 
-            aa.datas[_temp].dur = _dur;
-            PlayerPrefs.SetString("owenWeapon", JsonUtility.ToJson(aa));
+            groupData.datas[_temp].dur = _dur;
+            PlayerPrefs.SetString("owenWeapon", JsonUtility.ToJson(groupData));
             if (action != null)
             {
                 action();
@@ -288,55 +288,55 @@ public static class UserDataUtil
     {
         if (!PlayerPrefs.HasKey("owenWeapon"))
         {
-            WeaponSaveGroupData aa = new WeaponSaveGroupData()
+            WeaponSaveGroupData groupData = new WeaponSaveGroupData()
             {
                 datas = new List<WeaponSaveData>()
             };
             // 初始武器
-            aa.datas.Add(new WeaponSaveData()
+            groupData.datas.Add(new WeaponSaveData()
             {
                 name = "weapon1_0",
                 dur = "max"
             });
-            PlayerPrefs.SetString("owenWeapon", JsonUtility.ToJson(aa));
+            PlayerPrefs.SetString("owenWeapon", JsonUtility.ToJson(groupData));
         }
         if (!string.IsNullOrEmpty(icon))
         {
-            WeaponSaveGroupData aa = JsonUtility.FromJson<WeaponSaveGroupData>(PlayerPrefs.GetString("owenWeapon"));
+            WeaponSaveGroupData groupData = JsonUtility.FromJson<WeaponSaveGroupData>(PlayerPrefs.GetString("owenWeapon"));
             WeaponSaveData _saveData = new WeaponSaveData()
             {
                 dur = _dur,
                 name = icon
             };
-            int _temp = aa.datas.FindIndex(x => x.name.Equals(_saveData.name));
-            if (_temp >= 0 && aa.datas.Count > _temp && aa.datas[_temp].name.Equals(_saveData.name))
+            int _temp = groupData.datas.FindIndex(x => x.name.Equals(_saveData.name));
+            if (_temp >= 0 && groupData.datas.Count > _temp && groupData.datas[_temp].name.Equals(_saveData.name))
             {
                 // "max" means permanent. Permanent weapons are never changed, and a "max" grant
                 // turns a timed weapon permanent.
-                if (!aa.datas[_temp].dur.Equals("max"))
+                if (!groupData.datas[_temp].dur.Equals("max"))
                 {
                     if (_saveData.dur.Equals("max"))
                     {
-                        aa.datas[_temp].dur = "max";
+                        groupData.datas[_temp].dur = "max";
                     }
                     else
                     {
                         // Timed durations are summed as ints: "30" plus "20" stores "50".
-                        int _d = int.Parse(aa.datas[_temp].dur);
+                        int _d = int.Parse(groupData.datas[_temp].dur);
                         _d += int.Parse(_saveData.dur);
-                        aa.datas[_temp].dur = _d.ToString();
+                        groupData.datas[_temp].dur = _d.ToString();
                     }
                 }
             }
             else
             {
                 // 新增武器
-                aa.datas.Add(_saveData);
+                groupData.datas.Add(_saveData);
                 RefreshTask(0, 1);
             }
             // Equips the weapon even when it was already owned.
             useWeapon = icon;
-            PlayerPrefs.SetString("owenWeapon", JsonUtility.ToJson(aa));
+            PlayerPrefs.SetString("owenWeapon", JsonUtility.ToJson(groupData));
             if (action != null)
             {
                 action();
@@ -351,27 +351,27 @@ public static class UserDataUtil
     {
         if (!PlayerPrefs.HasKey("owenWeapon"))
         {
-            WeaponSaveGroupData aa = new WeaponSaveGroupData()
+            WeaponSaveGroupData groupData = new WeaponSaveGroupData()
             {
                 datas = new List<WeaponSaveData>()
             };
             // 初始武器
-            aa.datas.Add(new WeaponSaveData()
+            groupData.datas.Add(new WeaponSaveData()
             {
                 name = "weapon1_0",
                 dur = "max"
             });
-            PlayerPrefs.SetString("owenWeapon", JsonUtility.ToJson(aa));
+            PlayerPrefs.SetString("owenWeapon", JsonUtility.ToJson(groupData));
         }
         if (!string.IsNullOrEmpty(icon))
         {
-            WeaponSaveGroupData aa = JsonUtility.FromJson<WeaponSaveGroupData>(PlayerPrefs.GetString("owenWeapon"));
-            int _temp = aa.datas.FindIndex(x => x.name.Equals(icon));
-            if (_temp >= 0 && aa.datas[_temp].name.Equals(icon))
+            WeaponSaveGroupData groupData = JsonUtility.FromJson<WeaponSaveGroupData>(PlayerPrefs.GetString("owenWeapon"));
+            int _temp = groupData.datas.FindIndex(x => x.name.Equals(icon));
+            if (_temp >= 0 && groupData.datas[_temp].name.Equals(icon))
             {
-                aa.datas.RemoveAt(_temp);
+                groupData.datas.RemoveAt(_temp);
             }
-            PlayerPrefs.SetString("owenWeapon", JsonUtility.ToJson(aa));
+            PlayerPrefs.SetString("owenWeapon", JsonUtility.ToJson(groupData));
         }
     }
     // 任务情况

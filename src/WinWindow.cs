@@ -37,10 +37,10 @@ public class WinWindow : MonoBehaviour
 
     private void Start()
     {
-        StartCoroutine(G());
+        StartCoroutine(DelayShowEffect());
     }
 
-    private IEnumerator G()
+    private IEnumerator DelayShowEffect()
     {
         yield return new WaitForSeconds(0.5f);
         mObjEffect.SetActive(true);

@@ -121,12 +121,12 @@ public class AdvertisingHandleManager : MonoBehaviour
 		}
 	}
 
-	private AdvertisingResult getInfo(string json)
+	private AdvertisingResult getInfo(string msg)
 	{
 		AdvertisingResult result = new AdvertisingResult();
 		// The format is "key:value" pairs separated by ';', and keys not listed are ignored. A
 		// message without a name field leaves name null, and the Equals call below throws.
-		string[] strArray = json.Split (new string[]{";"}, System.StringSplitOptions.RemoveEmptyEntries);
+		string[] strArray = msg.Split (new string[]{";"}, System.StringSplitOptions.RemoveEmptyEntries);
 		for(int i =0;i<strArray.Length;i++)
 		{
 			
@@ -162,7 +162,7 @@ public class AdvertisingHandleManager : MonoBehaviour
 			Debug.LogError("获取信息为空");
 		else
 		{
-		DataStatisticsResult res =	FromJson(value);
+		DataStatisticsResult res =	ParseResult(value);
 		// A key with no registered handler is ignored. An empty error counts as success and passes
 		// the value along; otherwise the error is passed with false.
 		if(DataStatisticsManager.dataAnsyHandle.ContainsKey(res.key))
@@ -186,7 +186,7 @@ public class AdvertisingHandleManager : MonoBehaviour
 		public string error;
 	}
 
-	private DataStatisticsResult FromJson(string s)
+	private DataStatisticsResult ParseResult(string s)
 	{
 		DataStatisticsResult result = new DataStatisticsResult();
 		// The format is "key&value&error". Fewer than 3 parts throws IndexOutOfRange, which the

@@ -54,7 +54,7 @@ namespace VelrerixAndroid
         public void getAdConfigByGameIdAndChannelId(string gameId) { Record("getAdConfigByGameIdAndChannelId", gameId); }
         public void statUserInfo(string type, string user, string level, string date) { Record("statUserInfo", type, user, level, date); }
         public void statAdEvent(string type, string name, string id, string level) { Record("statAdEvent", type, name, id, level); }
-        public void rewardAdSuccess(int adType, string a, string b, string c) { Record("rewardAdSuccess", adType, a, b, c); }
+        public void rewardAdSuccess(int adType, string slotId, string slotName, string platform) { Record("rewardAdSuccess", adType, slotId, slotName, platform); }
         public void customEvent(string code, string value) { Record("customEvent", code, value); }
         public void levelEvent(string level, long start, long end, string status) { Record("levelEvent", level, start, end, status); }
         public void SendErrorLog(string id, string type, string name, string code, string info) { Record("SendErrorLog", id, type, name, code, info); }

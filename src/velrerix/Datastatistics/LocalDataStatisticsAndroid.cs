@@ -42,13 +42,10 @@ namespace velrerix.Datastatistics
         /// <summary>
         /// 广告展示完成打点
         /// </summary>
-        public void AdsShowComplete(AdsType adsType, string adSoltName, string _adsSoltid, string _name)
+        public void AdsShowComplete(AdsType adsType, string _strSoltId, string _strSoltName, string _strPlatform)
         {
-            // The parameter names do not follow the order used by the manager; the manager's id
-            // lands in adSoltName and its name in _adsSoltid, and they are forwarded in that
-            // order.
             if (m_androidObj != null)
-                m_androidObj.Call("rewardAdSuccess", (int)adsType, adSoltName, _adsSoltid, _name);
+                m_androidObj.Call("rewardAdSuccess", (int)adsType, _strSoltId, _strSoltName, _strPlatform);
             else InitSdk();
         }
 
@@ -58,12 +55,12 @@ namespace velrerix.Datastatistics
         public bool CanPlayAdsOfType(string _adsSoltId, int _level)
         {
             // False on failure, so a missing native object blocks the ad rather than allowing it.
-            bool _bHaveData1 = false;
+            bool _bCanPlay = false;
             if (m_androidObj != null)
-                _bHaveData1 = m_androidObj.Call<bool>("isPlayInterSititial", _adsSoltId, _level);
+                _bCanPlay = m_androidObj.Call<bool>("isPlayInterSititial", _adsSoltId, _level);
             else InitSdk();
 
-            return _bHaveData1;
+            return _bCanPlay;
         }
 
         /// <summary>

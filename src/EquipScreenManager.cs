@@ -191,9 +191,8 @@ public class EquipScreenManager : MonoBehaviour
 
     private void OnAnimator(EquipItemData _data)
     {
-        List<EquipItem> _temp = new List<EquipItem>();
         // Draw candidates are the items of the current page's type, which is page index plus one.
-        _temp = allData.FindAll(x => x.itemData.unlocktype.Equals(dToogle.id + 1));
+        List<EquipItem> _temp = allData.FindAll(x => x.itemData.unlocktype.Equals(dToogle.id + 1));
         EquipItem _item = _temp.Find(x => x.itemData.icon.Equals(_data.icon));
 
         List<EquipItem> _randoms = new List<EquipItem>();

@@ -30,7 +30,7 @@ public class FailedWindowMgr : MonoBehaviour
         // Displays double the shot total as the coin count.
         mTxtCoinNum.text = (FightingManager.I.allShot * 2).ToString();
 
-        DataStatisticsManager.levelEvent(UserDataUtil.userLv.ToString(), FightingManager.I._startTime, (long)GlobalConst.ConvertDateTimeToInt(System.DateTime.Now),"FAILURE");
+        DataStatisticsManager.levelEvent(UserDataUtil.userLv.ToString(), FightingManager.I._startTime, GlobalConst.ConvertDateTimeToInt(System.DateTime.Now),"FAILURE");
     }
 
     private void Update()

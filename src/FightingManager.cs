@@ -170,13 +170,13 @@ public class FightingManager : MonoBehaviour
             // and m stays null when SetActive is reached below.
             if (_mapjson.type - 1 < maps.Count)
             {
-                GameObject go = Object.Instantiate(maps[(int)_mapjson.type - 1].gameObject);
+                GameObject go = Object.Instantiate(maps[_mapjson.type - 1].gameObject);
                 go.transform.SetParent(mtfPointMap, false);
                 go.transform.localPosition = Vector3.zero;
                 go.transform.localRotation = Quaternion.identity;
                 go.transform.localScale = Vector3.one;
                 m = go.GetComponent<MapManager>();
-                m.Init(_mapjson, (int)lv);
+                m.Init(_mapjson, lv);
                 dicMaps.Add(lv, m);
 
             }
@@ -186,13 +186,13 @@ public class FightingManager : MonoBehaviour
 
             if (_mapjson.type - 1 < maps.Count)
             {
-                GameObject go = Object.Instantiate(maps[(int)_mapjson.type - 1].gameObject);
+                GameObject go = Object.Instantiate(maps[_mapjson.type - 1].gameObject);
                 go.transform.SetParent(mtfPointMap, false);
                 go.transform.localPosition = Vector3.zero;
                 go.transform.localRotation = Quaternion.identity;
                 go.transform.localScale = Vector3.one;
                 m = go.GetComponent<MapManager>();
-                m.Init(_mapjson, (int)lv);
+                m.Init(_mapjson, lv);
                 dicMaps.Add(lv, m);
 
             }

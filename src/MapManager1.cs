@@ -49,7 +49,7 @@ public class MapManager1 : MonoBehaviour
             if (null != item)
             {
                 furitNum++;
-                GameObject obj = Instantiate(item.gameObject) as GameObject;
+                GameObject obj = Instantiate(item.gameObject);
                 // The copy is initialised with its map position i, so a fruit's index matches its
                 // slot even when earlier entries were empty.
                 obj.GetComponent<FruitItem>().Init(i,map.json[i],4);

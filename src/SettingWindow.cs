@@ -73,9 +73,8 @@ public class SettingWindow : MonoBehaviour
     /// </summary>
     public SettingWindow()
     {
-        List<string> fqcontent = new List<string>();
-        fqcontent.Add("打开");
-        fqcontent.Add("关闭");
-        this.contents = fqcontent;
+        contents = new List<string>();
+        contents.Add("打开");
+        contents.Add("关闭");
     }
 }

@@ -61,7 +61,7 @@ public class WinWindow : MonoBehaviour
         }
 
         DataStatisticsManager.levelEvent(UserDataUtil.userLv.ToString(), FightingManager.I._startTime,
-            (long)GlobalConst.ConvertDateTimeToInt(DateTime.Now), "PASS");
+            GlobalConst.ConvertDateTimeToInt(DateTime.Now), "PASS");
     }
 
     private void OnBtnDoubleClick()

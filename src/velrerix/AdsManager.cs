@@ -240,7 +240,7 @@ public static class AdsManager
 			if(strArray == null)
 			{
 				disPlayAction (DisplayEnum.NotShow,name);
-				DataStatisticsManager.ErrorLog(realid,getAdsType(_adsType),_strSoltName,"NSE_RCEPT","Strategy to intercept");
+				DataStatisticsManager.ErrorLog(realid,getAdsType(_adsType),_strSoltName,DataStatisticsManager.NSE_RCEPT,"Strategy to intercept");
 			}else
 			{
 
@@ -248,7 +248,7 @@ public static class AdsManager
 				if(Application.internetReachability.Equals(NetworkReachability.NotReachable))
 				{
 					disPlayAction (DisplayEnum.NotNet,name);
-					DataStatisticsManager.ErrorLog(realid,getAdsType(_adsType),_strSoltName,"NSE_NONET","no net");
+					DataStatisticsManager.ErrorLog(realid,getAdsType(_adsType),_strSoltName,DataStatisticsManager.NSE_NONET,"no net");
 				}else
 				{
 					// bCaches walks the strategy again after getShowAdsName. name can therefore be
@@ -257,7 +257,7 @@ public static class AdsManager
 					if(!bCaches(_adsType,_strSoltName))
 					{
 						disPlayAction (DisplayEnum.NoFill,name);
-						DataStatisticsManager.ErrorLog(realid,getAdsType(_adsType),_strSoltName,"NSE_FILLERROR","no fill");
+						DataStatisticsManager.ErrorLog(realid,getAdsType(_adsType),_strSoltName,DataStatisticsManager.NSE_FILLERROR,"no fill");
 					}else 
 					{
 					if(bOpenlog)Debug.Log("nine log name bCaches:" + bCaches(_adsType,_strSoltName));
@@ -290,7 +290,7 @@ public static class AdsManager
 							// to avoid counting this case as a real failure.
 							advertisingPlayHandle.ShowFail(info);
 							disPlayAction (DisplayEnum.NotShow,name);
-							DataStatisticsManager.ErrorLog(realid,getAdsType(_adsType),_strSoltName,"NSE_RCEPT","Strategy to intercept");
+							DataStatisticsManager.ErrorLog(realid,getAdsType(_adsType),_strSoltName,DataStatisticsManager.NSE_RCEPT,"Strategy to intercept");
 						}
 					}
 				}
@@ -439,7 +439,7 @@ public static class AdsManager
 		AdsArray _adsArray = new AdsArray();
 		// The first and last characters are stripped as wrappers, and the rest is split on ';'.
 		// The input must have at least 2 characters, otherwise Substring throws.
-		string _cont = _content.Substring (1,_content.ToCharArray().Length-2);
+		string _cont = _content.Substring (1,_content.Length-2);
 		if(bOpenlog)Debug.Log("ninegamelog  sp1:"+_cont);
 		string[] _sArray = _cont.Split (new char[]{';'}, StringSplitOptions.RemoveEmptyEntries);
 		for (int i = 0; i < _sArray.Length ; i++) {
@@ -516,8 +516,7 @@ public static class AdsManager
 	/// <param name="_adsType">Ad ad type.</param>
 	private static string getAdsType(AdsType _adsType)
 	{
-		string strAd = _adsType.Equals (AdsType.Inter)?ad_inter:ad_rwd;
-		return strAd;
+		return _adsType.Equals (AdsType.Inter)?ad_inter:ad_rwd;
 	}
 	
 	/// <summary>
@@ -545,13 +544,13 @@ public static class AdsManager
 				// Each value is expected to be wrapped in one quote character on each side, and
 				// those are stripped. For example, "\"abc\"" becomes "abc". A value shorter than 2
 				// characters throws.
-				_adsArray.realid = _adsArray.realid.Substring(1,_adsArray.realid.ToCharArray().Length-2);
+				_adsArray.realid = _adsArray.realid.Substring(1,_adsArray.realid.Length-2);
 			}else if (_strResult.StartsWith ("platformName=")) {
 				_adsArray.platform = _strResult.Replace ("platformName=", "");
-				_adsArray.platform = _adsArray.platform.Substring(1,_adsArray.platform.ToCharArray().Length-2);
+				_adsArray.platform = _adsArray.platform.Substring(1,_adsArray.platform.Length-2);
 			}else if (_strResult.StartsWith ("platformSpaceName=")) {
 				_adsArray.name = _strResult.Replace ("platformSpaceName=", "");
-				_adsArray.name = _adsArray.name.Substring(1,_adsArray.name.ToCharArray().Length-2);
+				_adsArray.name = _adsArray.name.Substring(1,_adsArray.name.Length-2);
 			}
 		}
 		if(bOpenlog)Debug.Log(string.Format("ninegamelog  json array : name:{0}---realid:{1}---plat:{2}",_adsArray.name,_adsArray.realid,_adsArray.platform));

@@ -59,9 +59,9 @@ public class AdvertisingCallBack : velrerix.advertising.AdvertisingLoadHandle, v
 			// Rewarded ads are recorded as complete when playback finishes. Interstitials are
 			// recorded in StartShow instead.
 			DataStatisticsManager.AdsShowComplete (type, AdsManager.adsInfo.adId, AdsManager.adsInfo.adName,AdsManager.adsInfo.platform);
-			DataStatisticsManager.AdsEvent ("CompletedRewardAd_" + AdsManager.adsInfo.platform,AdsManager.adsInfo.adId,AdsManager.adsInfo.adName,AdsManager.adsInfo.userLv.ToString ());
+			DataStatisticsManager.AdsEvent (DataStatisticsManager.REWARD_COMP + AdsManager.adsInfo.platform,AdsManager.adsInfo.adId,AdsManager.adsInfo.adName,AdsManager.adsInfo.userLv.ToString ());
 		} else {
-			DataStatisticsManager.AdsEvent ("CompletedInterstitialAd_" + AdsManager.adsInfo.platform,AdsManager.adsInfo.adId,AdsManager.adsInfo.adName,AdsManager.adsInfo.userLv.ToString ());
+			DataStatisticsManager.AdsEvent (DataStatisticsManager.INTER_COMP + AdsManager.adsInfo.platform,AdsManager.adsInfo.adId,AdsManager.adsInfo.adName,AdsManager.adsInfo.userLv.ToString ());
 		}
 	}
     /// <summary>
@@ -75,7 +75,7 @@ public class AdvertisingCallBack : velrerix.advertising.AdvertisingLoadHandle, v
 			// The "no ads" failures that DisplayAds creates itself are excluded, so only failures
 			// reported by the native layer are counted.
 			if(((AdsType)AdsManager.adsInfo.adType).Equals(AdsType.Reward)&& !advertisingInfo.error.Equals("no ads"))
-				DataStatisticsManager.AdsEvent ("FailedRewardAd_" + AdsManager.adsInfo.platform,AdsManager.adsInfo.adId,AdsManager.adsInfo.adName,AdsManager.adsInfo.userLv.ToString ());
+				DataStatisticsManager.AdsEvent (DataStatisticsManager.REWARD_FAIL + AdsManager.adsInfo.platform,AdsManager.adsInfo.adId,AdsManager.adsInfo.adName,AdsManager.adsInfo.userLv.ToString ());
 	}
     /// <summary>
     /// 跳过广告
@@ -87,9 +87,9 @@ public class AdvertisingCallBack : velrerix.advertising.AdvertisingLoadHandle, v
 
 		// Any type that is not Inter is counted as a skipped rewarded ad.
 		if(((AdsType)AdsManager.adsInfo.adType).Equals(AdsType.Inter))
-			DataStatisticsManager.AdsEvent ("SkipInterstitialAd_" + AdsManager.adsInfo.platform,AdsManager.adsInfo.adId,AdsManager.adsInfo.adName,AdsManager.adsInfo.userLv.ToString ());
+			DataStatisticsManager.AdsEvent (DataStatisticsManager.SKIPINTER_ADS + AdsManager.adsInfo.platform,AdsManager.adsInfo.adId,AdsManager.adsInfo.adName,AdsManager.adsInfo.userLv.ToString ());
 		else
-			DataStatisticsManager.AdsEvent ("SkipRewardAd_" + AdsManager.adsInfo.platform,AdsManager.adsInfo.adId,AdsManager.adsInfo.adName,AdsManager.adsInfo.userLv.ToString ());
+			DataStatisticsManager.AdsEvent (DataStatisticsManager.SKIPREWARD_ADS + AdsManager.adsInfo.platform,AdsManager.adsInfo.adId,AdsManager.adsInfo.adName,AdsManager.adsInfo.userLv.ToString ());
 	}
 
     /// <summary>
@@ -113,14 +113,14 @@ public class AdvertisingCallBack : velrerix.advertising.AdvertisingLoadHandle, v
 			// For rewarded ads, only the show event is logged here. Completion waits for
 			// ShowComplete.
 			if(!advertisingInfo.error.Equals("no ads"))
-				DataStatisticsManager.AdsEvent ("ShowRewardAd_" + AdsManager.adsInfo.platform,AdsManager.adsInfo.adId,AdsManager.adsInfo.adName,AdsManager.adsInfo.userLv.ToString ());
+				DataStatisticsManager.AdsEvent (DataStatisticsManager.REWARD_SHOW + AdsManager.adsInfo.platform,AdsManager.adsInfo.adId,AdsManager.adsInfo.adName,AdsManager.adsInfo.userLv.ToString ());
 		} else {
 			if(!advertisingInfo.error.Equals("no ads"))
 			{
 				// An interstitial counts as complete as soon as it starts, because it has no
 				// separate reward step.
 				DataStatisticsManager.AdsShowComplete (type, AdsManager.adsInfo.adId, AdsManager.adsInfo.adName,AdsManager.adsInfo.platform);
-				DataStatisticsManager.AdsEvent ("ShowInterstitialAd_" + AdsManager.adsInfo.platform,AdsManager.adsInfo.adId,AdsManager.adsInfo.adName,AdsManager.adsInfo.userLv.ToString ());
+				DataStatisticsManager.AdsEvent (DataStatisticsManager.INTER_SHOW + AdsManager.adsInfo.platform,AdsManager.adsInfo.adId,AdsManager.adsInfo.adName,AdsManager.adsInfo.userLv.ToString ());
 			}
 		}
 	}

@@ -144,8 +144,7 @@ public static class DataStatisticsManager  {
             {
                 // The native side returns ad sources joined by '&', for example "a&b" becomes
                 // ["a", "b"], in show order.
-                string[] _array = _strAdsArray.Split('&');
-                return _array;
+                return _strAdsArray.Split('&');
             }
         }
         else

@@ -99,8 +99,7 @@ namespace velrerix.Datastatistics
         {
             if (m_androidObj != null)
             {
-                string _strDate = DataStatisticsManager.dateQuit;
-                m_androidObj.Call("statUserInfo", ((int)type).ToString(), _strUserName, _level, _strDate);
+                m_androidObj.Call("statUserInfo", ((int)type).ToString(), _strUserName, _level, DataStatisticsManager.dateQuit);
             }
             else InitSdk();
         }

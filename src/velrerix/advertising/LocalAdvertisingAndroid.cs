@@ -31,10 +31,8 @@ namespace velrerix.advertising
             // these calls throw.
             if (AdsManager.bOpenlog) Debug.Log("nine log call IsReady" );
 
-            bool _bResult = false;
             // Native order is channel, slot id, type, unlike the parameter order here.
-            _bResult = m_androidObj.Call<bool>("IsReady", channel, _strSoltId, adType);
-            return _bResult;
+            return m_androidObj.Call<bool>("IsReady", channel, _strSoltId, adType);
         }
 
         /// <summary>

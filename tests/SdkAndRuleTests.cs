@@ -21,7 +21,7 @@ class AdHandle : AdvertisingCallBack
     public override void LoadFail(AdvertisingInfo i) { base.LoadFail(i); Got.Add("LoadFail:" + i.name); }
 }
 
-/// <summary>Jobs 17, 18 and the SDK branches they rest on.</summary>
+/// <summary>The SDK's ads and statistics calls and the branches they rest on.</summary>
 public class SdkTests
 {
     [Fact]
@@ -132,7 +132,7 @@ public class SdkTests
     }
 }
 
-/// <summary>Jobs 19–21: scripts the game never calls, put on objects or called as a caller would.</summary>
+/// <summary>Scripts the game never calls, put on objects or called as a caller would.</summary>
 public class UncalledScriptTests
 {
     static void Near(Vector3 expected, Vector3 actual, float tolerance = 0.01f)
@@ -261,7 +261,7 @@ public class UncalledScriptTests
     }
 }
 
-/// <summary>The rules and branches the game's jobs rest on.</summary>
+/// <summary>The rules and branches the game rests on.</summary>
 public class Rules
 {
     internal static object Field(object o, string name) =>
@@ -339,16 +339,16 @@ public class Rules
     {
         TestGame.Start(1);
         TestGame.Tap("mBtnStartGame");
-        string[] before = GameJobTests.Boards();
+        string[] before = GameTests.Boards();
         TestGame.Restart(2);
         TestGame.Tap("mBtnStartGame");
-        Assert.Equal(before, GameJobTests.Boards());
+        Assert.Equal(before, GameTests.Boards());
         for (int i = 0; i < 3; i++) ClearStage(1);
         Assert.Equal(2, UserDataUtil.userLv);
-        before = GameJobTests.Boards();
+        before = GameTests.Boards();
         TestGame.Restart(3);
         TestGame.Tap("mBtnStartGame");
-        Assert.Equal(before, GameJobTests.Boards());
+        Assert.Equal(before, GameTests.Boards());
         Assert.Empty(Host.Errors);
     }
 
@@ -362,7 +362,7 @@ public class Rules
             TestGame.Restart();
             TestGame.Tap("mBtnStartGame");
             Assert.True(MapUtil.Prog == 3, "level " + level + ": " + MapUtil.Prog + " stages");
-            Assert.All(GameJobTests.Boards(), b => Assert.Matches(@"^\d:([1-7]|0)(_[0-7]){8}$", b));
+            Assert.All(GameTests.Boards(), b => Assert.Matches(@"^\d:([1-7]|0)(_[0-7]){8}$", b));
             Assert.Empty(Host.Errors);
         }
     }

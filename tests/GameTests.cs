@@ -5,8 +5,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>One test a game job of JOBS.md (1–16), driven through the host as the console does.</summary>
-public class GameJobTests
+/// <summary>One test for each thing the game does, driven through the host as the console does.</summary>
+public class GameTests
 {
     static readonly string[] Fruits = { "apple", "kiwi", "lemon", "mango", "orange", "pineapple", "watermelon" };
 
@@ -48,7 +48,7 @@ public class GameJobTests
     }
 
     [Fact]
-    public void Job01_start_shows_the_saved_game_on_the_menu()
+    public void Start_shows_the_saved_game_on_the_menu()
     {
         TestGame.Start();
         Assert.Equal(("初学乍练", "dan1"), (TestGame.Text("levelItem/mTxtLv"), TestGame.Sprite("levelItem/mImgIcon")));
@@ -69,7 +69,7 @@ public class GameJobTests
     }
 
     [Fact]
-    public void Job02_play_builds_the_level_and_keeps_its_layout_across_a_restart()
+    public void Play_builds_the_level_and_keeps_its_layout_across_a_restart()
     {
         TestGame.Start();
         TestGame.Tap("mBtnStartGame");
@@ -88,7 +88,7 @@ public class GameJobTests
     }
 
     [Fact]
-    public void Job03_throw_cuts_fruit_and_wears_a_trial_knife_out()
+    public void Throw_cuts_fruit_and_wears_a_trial_knife_out()
     {
         TestGame.Start();
         UserDataUtil.AddWeapon("weapon2_0", "2");
@@ -115,7 +115,7 @@ public class GameJobTests
     }
 
     [Fact]
-    public void Job04_triple_knife_charges_come_from_an_ad_and_are_spent_per_throw()
+    public void Triple_knife_charges_come_from_an_ad_and_are_spent_per_throw()
     {
         TestGame.Start();
         // Stage 1 is one vertical line of fruit, so the triple throw clears it.
@@ -149,7 +149,7 @@ public class GameJobTests
     }
 
     [Fact]
-    public void Job05_skip_counts_as_a_three_cut_clear()
+    public void Skip_counts_as_a_three_cut_clear()
     {
         TestGame.Start();
         TestGame.Tap("mBtnStartGame");
@@ -162,7 +162,7 @@ public class GameJobTests
     }
 
     [Fact]
-    public void Job06_back_returns_to_a_refreshed_menu()
+    public void Back_returns_to_a_refreshed_menu()
     {
         TestGame.Start();
         UserDataUtil.AddWeapon("weapon2_0", "1");
@@ -181,7 +181,7 @@ public class GameJobTests
     [InlineData(0, "FailedWindow/mObj1/mBtnNo", 2)]
     [InlineData(2, "FailedWindow/mObj2/mBtnGetReward", 2)]
     [InlineData(2, "FailedWindow/mBtnDouble", 4)]
-    public void Job07_fail_window_pays_the_reward_counter_and_returns_to_the_menu(int skips, string button, int factor)
+    public void Fail_window_pays_the_reward_counter_and_returns_to_the_menu(int skips, string button, int factor)
     {
         TestGame.Start();
         TestGame.Tap("mBtnStartGame");
@@ -199,7 +199,7 @@ public class GameJobTests
     }
 
     [Fact]
-    public void Job07_fail_window_revive_resets_the_knives_and_play_goes_on()
+    public void Fail_window_revive_resets_the_knives_and_play_goes_on()
     {
         TestGame.Start();
         TestGame.Tap("mBtnStartGame");
@@ -214,7 +214,7 @@ public class GameJobTests
     [Theory]
     [InlineData("WinWindow/mBtnRwd", 2)]
     [InlineData("WinWindow/mBtnDouble", 4)]
-    public void Job08_win_window_shows_the_map_reward_and_pays_then_opens_the_wheel(string button, int factor)
+    public void Win_window_shows_the_map_reward_and_pays_then_opens_the_wheel(string button, int factor)
     {
         TestGame.Start();
         TestGame.Tap("mBtnStartGame");
@@ -249,7 +249,7 @@ public class GameJobTests
     }
 
     [Fact]
-    public void Job09_lucky_wheel_pays_the_prize_it_stops_on()
+    public void Lucky_wheel_pays_the_prize_it_stops_on()
     {
         TestGame.Start();
         TestGame.Tap("mBtnStartGame");
@@ -267,7 +267,7 @@ public class GameJobTests
     }
 
     [Fact]
-    public void Job10_rank_unlock_names_the_new_tier_then_opens_the_win_window()
+    public void Rank_unlock_names_the_new_tier_then_opens_the_win_window()
     {
         StartWithSave(("curLevel", 4));
         TestGame.Tap("mBtnStartGame");
@@ -281,7 +281,7 @@ public class GameJobTests
     }
 
     [Fact]
-    public void Job11_sign_in_pays_today_once()
+    public void Sign_in_pays_today_once()
     {
         StartWithSave(("signcnt", 2));
         TestGame.Tap("mBtnSign");
@@ -306,7 +306,7 @@ public class GameJobTests
     }
 
     [Fact]
-    public void Job12_achievements_count_wheel_triple_video_and_level_and_pay_a_reached_tier()
+    public void Achievements_count_wheel_triple_video_and_level_and_pay_a_reached_tier()
     {
         StartWithSave(("three", 1));
         TestGame.Tap("mBtnStartGame");
@@ -338,7 +338,7 @@ public class GameJobTests
     }
 
     [Fact]
-    public void Job13_knife_shop_pages_equips_buys_and_lends_a_trial_knife()
+    public void Knife_shop_pages_equips_buys_and_lends_a_trial_knife()
     {
         TestGame.Start();
         PlayerPrefs.SetInt("coin", 1600);
@@ -375,7 +375,7 @@ public class GameJobTests
     }
 
     [Fact]
-    public void Job14_settings_flip_sound_and_vibration()
+    public void Settings_flip_sound_and_vibration()
     {
         TestGame.Start();
         TestGame.Tap("mBtnSetting");
@@ -393,7 +393,7 @@ public class GameJobTests
     }
 
     [Fact]
-    public void Job15_video_button_flies_gems_to_the_currency_bar()
+    public void Video_button_flies_gems_to_the_currency_bar()
     {
         TestGame.Start();
         TestGame.Tap("MainUI/mBtnVideo");
@@ -406,7 +406,7 @@ public class GameJobTests
     }
 
     [Fact]
-    public void Job16_focus_reports_back_and_return_with_the_level()
+    public void Focus_reports_back_and_return_with_the_level()
     {
         StartWithSave(("curLevel", 7));
         Host.Focus(false);
